@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+/// <summary>
+/// Unity serializes enums by position, so add new members only at the end.
+/// </summary>
+[System.Serializable]
+public enum LaserState
+{
+    Idle,
+    Firing,
+    Cooling
+}

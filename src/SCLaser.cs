@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public class SCLaser : MonoBehaviour {
+
+    public SCLaser() {}
+
+    public virtual void Main() { }
+}

@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+/// <summary>
+/// Unity serializes enums by position, so add new members only at the end.
+/// </summary>
+[System.Serializable]
+public enum ShipComponentType
+{
+    None,
+    Hull,
+    Engine,
+    Thruster,
+    Sensor,
+    Scanner,
+    Laser
+}

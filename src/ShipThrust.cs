@@ -1,0 +1,32 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ShipThrust : MonoBehaviour {
+    SimShipController sim_controller;
+
+    public virtual void Awake() {
+        sim_controller = GetComponent(typeof(SimShipController)) as SimShipController;
+        if(!sim_controller) {
+            Debug.Log("No SimShipController found!");
+        }
+    }
+
+    public virtual void Start() {
+        if(!sim_controller.register()) {
+            Debug.Log("SimShipController registration failed!");
+        }
+    }
+
+    public virtual void FixedUpdate() {
+        bool player_control = true;
+        ShipSimState simstate = sim_controller.get_simstate();
+        ShipInfo ship = simstate.ship;
+
+        if(simstate.player_control == player_control) {
+            float thrust = Mathf.Abs(Mathf.Sin(Time.timeSinceLevelLoad * 2)) * 100 * (Time.timeSinceLevelLoad / 6);
+            ship.engine.thrust(thrust);
+        }
+    }
+
+    public virtual void Main() { }
+}

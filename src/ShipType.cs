@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+/// <summary>
+/// Unity serializes enums by position, so add new members only at the end.
+/// </summary>
+[System.Serializable]
+public enum ShipType
+{
+    None,
+    Player,
+    Enemy,
+    Drone
+}

@@ -1,0 +1,14 @@
+using System;
+using UnityEngine;
+/// <summary>
+/// Unity serializes enums by position, so add new members only at the end.
+/// </summary>
+[System.Serializable]
+public enum WinState
+{
+    Pregame,
+    StartSound,
+    Countdown,
+    Started,
+    Postgame
+}

@@ -54,7 +54,7 @@ public class EngineParticleEffect : MonoBehaviour
     // Update is called once per frame
     public void Update()
     {
-		ShipSimState state = m_Ship.simstate;
+		ShipSimState state = m_Ship.get_simstate();
         float throttle = state.ship.engine.current_thrust/100f;
         // Thrust is divided by 100 into a 0 to 1 range. Below 0.1 the exhaust is hidden; above it
         // the effect is never smaller than 0.2, so thrust 15 draws at 0.2 and thrust 5 at 0.

@@ -129,6 +129,9 @@ public class WinCondition : MonoBehaviour {
 		state = p_state;
 	}
 	
+	public virtual void FixedUpdate () {
+	}
+	
 	public virtual void OnDisable () {
 		enable_ambient_sound(false);
 	}

@@ -66,7 +66,7 @@ public class WinOrient : WinCondition {
 		return text;
 	}
 	
-	public virtual void FixedUpdate () {
+	public override void FixedUpdate () {
 		var info = player.get_simstate();
 		var ship = info.ship;
 		

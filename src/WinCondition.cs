@@ -121,6 +121,7 @@ public class WinCondition : MonoBehaviour {
 			start_time = Time.time;
 			break;
 		case WinState.Postgame:
+			is_winner = winner == 0;
 			GM.successSound.Play();
 			break;
 		}

@@ -75,8 +75,7 @@ public class FlashBeacon : MonoBehaviour {
 	
 	void illuminate()
 	{
-		// Stays 0 when disabled or when the flash type sets nothing, which darkens both the
-		// emission and the light.
+		// Stays 0 when disabled, which darkens both the emission and the light.
 		float light_percent = 0;
 		
 		//only illuminate when not disabled
@@ -89,8 +88,13 @@ public class FlashBeacon : MonoBehaviour {
 					light_percent = 1.0f;
 					break;
 				case BeaconFlashType.PingPong:
+					// Rises linearly from 0 to 1 over the first half of the cycle and falls back
+					// over the second.
+					light_percent = Mathf.PingPong((Time.time + cycleOffset)*2.0f/cycleTime, 1.0f);
 					break;
 				case BeaconFlashType.SineWave:
+					// One sine period per cycle, moved from [-1,1] into [0,1].
+					light_percent = (Mathf.Sin((Time.time + cycleOffset)*2.0f*Mathf.PI/cycleTime) + 1.0f)/2.0f;
 					break;
 				case BeaconFlashType.Navigation:
 					// The cycle is split into 24 slots, lit in slots 0 and 2, giving two short

@@ -21,9 +21,9 @@ public class SCThruster : ShipComponent {
         float energy_to_use = Mathf.Clamp(energy_needed, -ship.energy, ship.energy) / efficiency;
         ship.rigidbody().AddTorque(energy_to_use * Mathf.Rad2Deg);
         // Set volume by force
-        current_force = Mathf.Abs(energy_to_use);
+        current_force = energy_to_use;
         if(sound)
-            sound.volume = Mathf.Clamp(current_force * Mathf.Rad2Deg / 10, 0, 1) * initial_volume;
-        ship.energy -= current_force * efficiency;
+            sound.volume = Mathf.Clamp(Mathf.Abs(current_force) * Mathf.Rad2Deg / 10, 0, 1) * initial_volume;
+        ship.energy -= Mathf.Abs(current_force) * efficiency;
     }
 }

@@ -76,8 +76,11 @@ namespace UnityEngine
         static void Call(string message) {
             foreach (Component c in live.ToArray())
                 if (c is MonoBehaviour b && b.started && b.enabled) {
-                    GUI.enabled = true;
-                    GUILayout.Reset();
+                    // Each OnGUI call starts with the GUI enabled and no group open.
+                    if (message == "OnGUI") {
+                        GUI.enabled = true;
+                        GUILayout.Reset();
+                    }
                     Send(b, message);
                 }
         }

@@ -113,8 +113,11 @@ public class SimController : MonoBehaviour {
         GUILayout.Label ("SIMULATION PAUSED", GM.gui_helper.bigHeaderSystem);
         if(GUILayout.Button ("Continue Simulation", GM.gui_helper.cautionButton))
             change_state (SimPauseState.Running);
-        if(GUILayout.Button ("Exit to Main Menu"))
+        if(GUILayout.Button ("Exit to Main Menu")) {
+            AudioListener.volume = cached_volume;
+            Time.timeScale = 1;
             Application.LoadLevel ("Levels");
+        }
         GUILayout.EndVertical ();
         GUILayout.FlexibleSpace ();
         GUILayout.EndHorizontal ();

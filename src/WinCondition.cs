@@ -204,8 +204,8 @@ public class WinCondition : MonoBehaviour {
 	
 	protected virtual void gui_end() 
 	{
-		// The begin button shows only while the sim is in Pregame, so the level starts once.
-		if(GM.sim_controller.get_state() == SimPauseState.Pregame)
+		// The begin button shows only while the sim and the level are in Pregame, so the level starts once.
+		if(GM.sim_controller.get_state() == SimPauseState.Pregame && state == WinState.Pregame)
 		{
 			if(GUILayout.Button("Begin Simulation",GM.gui_helper.cautionButton))
 				change_state(WinState.StartSound);

@@ -99,7 +99,10 @@ public class JobTests {
         Assert.True(Time.time > paused_at + 0.9f);
         Assert.Equal(volume, AudioListener.volume);
 
-        Host.Steps("Pause", "Exit to Main Menu", "wait:0.02");
+        Host.Steps("Pause", "Exit to Main Menu");
+        // The list's scene is loaded with time running again, as after a level that was not paused.
+        Assert.Equal(1, Time.timeScale);
+        Host.Steps("wait:0.02");
         Assert.Contains(PlayerLoop.screen, line => line.StartsWith("[Fire Engines] "));
         Assert.Equal(volume, AudioListener.volume);
     }

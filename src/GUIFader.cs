@@ -8,7 +8,7 @@ using UnityEngine;
 [Serializable]
 public class GUIFader : object
 {
-    private CompilerGenerated.h on_complete;
+    private Action on_complete;
 
     private GUIHelper gui_helper;
 
@@ -42,7 +42,7 @@ public class GUIFader : object
     /// Only a non-null sound replaces the stored source, so a later fade with no sound keeps
     /// driving the previous source rather than the listener.
     /// </summary>
-    public virtual void start_fade(FadeType type, CompilerGenerated.h callback, AudioSource sound, float from_volume, float to_volume, bool hold_final_frame)
+    public virtual void start_fade(FadeType type, Action callback, AudioSource sound, float from_volume, float to_volume, bool hold_final_frame)
     {
 		GUIFader this_1;
 		this_1 = this;

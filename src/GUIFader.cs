@@ -6,7 +6,7 @@ using UnityEngine;
 /// paused time scale does not stall it.
 /// </summary>
 [Serializable]
-public class GUIFader : object
+public class GUIFader
 {
     private Action on_complete;
 
@@ -33,7 +33,6 @@ public class GUIFader : object
     public GUIFader(GUIHelper helper, float duration)
     {
         this.fade_state = FadeType.None;
-        this.fade_time = 1f;
         this.gui_helper = helper;
         this.fade_time = duration;
     }
@@ -44,8 +43,6 @@ public class GUIFader : object
     /// </summary>
     public virtual void start_fade(FadeType type, Action callback, AudioSource sound, float from_volume, float to_volume, bool hold_final_frame)
     {
-		GUIFader this_1;
-		this_1 = this;
         this.fade_state = type;
         this.fade_start = Time.realtimeSinceStartup;
         this.on_complete = callback;
@@ -58,7 +55,7 @@ public class GUIFader : object
         this.hold_final = hold_final_frame;
         // Applies the starting alpha and volume at once, so nothing jumps before the first
         // progress check.
-        this_1.fade_fx(0);
+        this.fade_fx(0);
     }
 
     public virtual bool is_fading()
@@ -72,18 +69,16 @@ public class GUIFader : object
     /// </summary>
     public virtual FadeType is_complete()
     {
-		GUIFader this_1;
-		this_1 = this;
-        FadeType fade_1 = FadeType.None;
+        FadeType finished_fade = FadeType.None;
         if (this.is_fading())
         {
             float fade_val = Mathf.Clamp((Time.realtimeSinceStartup - this.fade_start) / this.fade_time, 0f, 1f);
-            this_1.fade_fx(fade_val);
+            this.fade_fx(fade_val);
             // The clamp makes 1 exact once the duration has elapsed, so this equality test does
             // fire.
             if (fade_val == 1f)
             {
-                fade_1 = this.fade_state;
+                finished_fade = this.fade_state;
                 // State is cleared before the callback runs, so the callback can start another
                 // fade without it being wiped here.
                 this.fade_state = FadeType.None;
@@ -93,7 +88,7 @@ public class GUIFader : object
                 }
             }
         }
-        return fade_1;
+        return finished_fade;
     }
 
     public virtual void do_fade_effect()

@@ -61,14 +61,12 @@ public class GameManager : MonoBehaviour
     public GameManager()
     {
         this.skipIntro = true;
-        this.level_info = new System.Collections.Generic.List<level_data>();
-        this.code_info = new System.Collections.Generic.List<text_data>();
+        this.level_info = new List<level_data>();
+        this.code_info = new List<text_data>();
     }
 
     public virtual void Awake()
     {
-		GameManager this_1;
-		this_1 = this;
         // A copy from a reloaded scene sees two managers and destroys its own object, so the first
         // one remains.
         if (GameObject.FindObjectsOfType(typeof(GameManager)).Length != 1)
@@ -94,9 +92,9 @@ public class GameManager : MonoBehaviour
             }
         }
         // Runs for duplicates too, filling their lists before they are destroyed.
-        this_1.init_game();
+        this.init_game();
         // Looks up the SimController of the scene that is loading now.
-        this_1.init_level(this.current_level);
+        this.init_level(this.current_level);
         this.last_level = this.current_level;
     }
 
@@ -106,13 +104,11 @@ public class GameManager : MonoBehaviour
 
     public virtual void OnLevelWasLoaded(int level_num)
     {
-		GameManager this_2;
-		this_2 = this;
         this.last_level = this.current_level;
         // Converts the build index to a level number; the scenes before the offset give negative
         // values.
         this.current_level = level_num - GameManager.level_offset;
-        this_2.init_level(this.current_level);
+        this.init_level(this.current_level);
     }
 
     public virtual void OnGUI()
@@ -124,10 +120,8 @@ public class GameManager : MonoBehaviour
 
     private void init_game()
     {
-		GameManager this_3;
-		this_3 = this;
-        this_3.init_level_data();
-        this_3.init_code_data();
+        this.init_level_data();
+        this.init_code_data();
     }
 
     /// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 /// An intro screen's title, its body lines and the labels of its two buttons.
 /// </summary>
 [Serializable]
-public class intro_data : object
+public class intro_data
 {
     public string title;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// One level's display data: title, icon name, description, notes, and a scene label.
 /// </summary>
 [Serializable]
-public class level_data : object
+public class level_data
 {
     public string name;
 

@@ -5,7 +5,7 @@ using UnityEngine;
 /// A named code listing, stored one display line per array entry.
 /// </summary>
 [Serializable]
-public class text_data : object
+public class text_data
 {
     public string name;
 

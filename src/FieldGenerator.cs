@@ -18,7 +18,7 @@ public class FieldGenerator : MonoBehaviour {
 	public void Start () {
 		// The first ParticleSystem on this object or its children is used only to pick spawn
 		// positions.
-		particleField = (ParticleSystem)GetComponentInChildren<ParticleSystem>();
+		particleField = GetComponentInChildren<ParticleSystem>();
 		do_spawn = true;
 	}
 

@@ -147,7 +147,7 @@ public class GUIHelper : ScriptableObject {
 			smallButton = new GUIStyle(GUI.skin.button);
 			// For example, fontSize 20 becomes 14. A size or height of 0, meaning the default,
 			// stays 0.
-			smallButton.fontSize = (int)(((float)smallButton.fontSize) * 0.7f);
+			smallButton.fontSize = (int)(smallButton.fontSize * 0.7f);
 			smallButton.fixedHeight *= 0.7f;
 				
 			cautionButton = new GUIStyle(GUI.skin.button);

@@ -40,7 +40,7 @@ public class SCSensor : ShipComponent {
             bearing = angle;
             distance = range;
             Vector2 vector2 = ship.rotate_vector(transform.up, angle);
-            RaycastHit2D hit = new RaycastHit2D();
+            RaycastHit2D hit;
             float offset = 2.5f;
             Vector2 start_point = transform.position + (Vector3)vector2 * offset;
             float check_distance = range - offset;

@@ -20,11 +20,10 @@ public class ShipFindTarget : MonoBehaviour {
     }
 
     public virtual void FixedUpdate() {
-        bool player_control = true;
         ShipSimState simstate = sim_controller.get_simstate();
         ShipInfo ship = simstate.ship;
 
-        if(simstate.player_control == player_control) {
+        if(simstate.player_control) {
             player_code(ship);
         }
     }

@@ -23,11 +23,10 @@ public class ShipFireLaser : MonoBehaviour {
     }
 
     public virtual void FixedUpdate() {
-        bool player_control = true;
         ShipSimState simstate = sim_controller.get_simstate();
         ShipInfo ship = simstate.ship;
 
-        if(simstate.player_control == player_control) {
+        if(simstate.player_control) {
             Vector2 nose = Vector2.up;
             Vector2 forward = sim_controller.rotate_vector(nose, ship.angular_velocity);
             laser.fire(0);

@@ -19,11 +19,10 @@ public class ShipSeekVelocity : MonoBehaviour {
     }
 
     public virtual void FixedUpdate() {
-        bool player_control = true;
         ShipSimState simstate = sim_controller.get_simstate();
         ShipInfo ship = simstate.ship;
 
-        if(simstate.player_control == player_control) {
+        if(simstate.player_control) {
             float vel_diff = velocity - ship.velocity.y;
             float force = vel_diff * ship.mass;
             ship.engine.thrust(force);

@@ -18,11 +18,10 @@ public class ShipThrust : MonoBehaviour {
     }
 
     public virtual void FixedUpdate() {
-        bool player_control = true;
         ShipSimState simstate = sim_controller.get_simstate();
         ShipInfo ship = simstate.ship;
 
-        if(simstate.player_control == player_control) {
+        if(simstate.player_control) {
             float thrust = Mathf.Abs(Mathf.Sin(Time.timeSinceLevelLoad * 2)) * 100 * (Time.timeSinceLevelLoad / 6);
             ship.engine.thrust(thrust);
         }

@@ -18,11 +18,10 @@ public class ShipTorque : MonoBehaviour {
     }
 
     public virtual void FixedUpdate() {
-        bool player_control = true;
         ShipSimState simstate = sim_controller.get_simstate();
         ShipInfo ship = simstate.ship;
 
-        if(simstate.player_control == player_control) {
+        if(simstate.player_control) {
             float vel_diff = 91 * Mathf.Deg2Rad - ship.angular_velocity;
             float force = vel_diff * ship.inertia * 0.5f;
             ship.thruster.torque(force);

@@ -13,9 +13,8 @@ public class SimController : MonoBehaviour {
     float cached_volume = 0;
 
 	public virtual void Awake () {
-        bool GM_legit = true;
         foreach(GameManager i in FindObjectsOfType(typeof(GameManager))) {
-            if(i.legit == GM_legit) GM = i;
+            if(i.legit) GM = i;
         }
         if(!GM) Debug.Log("No GameManager found! (SimC)");
         win_condition = gameObject.GetComponent (typeof(WinCondition)) as WinCondition;

@@ -54,7 +54,7 @@ public class SimLaser : MonoBehaviour {
 			else
 			{
 				Vector2 trueDir = rotate_vector(transform.up,angle);
-				RaycastHit2D trueHit = new RaycastHit2D();
+				RaycastHit2D trueHit;
 				// The ray starts 1.5 units ahead of the ship, so the firing ship's own collider is
 				// not hit first; reach past the hull is range - 1.5.
 				var shipSize = 1.5f;

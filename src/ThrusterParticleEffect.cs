@@ -16,8 +16,7 @@ public class ThrusterParticleEffect : MonoBehaviour {
 	private SimShipController m_Ship;
 	
 	public virtual void Awake () {
-		Transform _me;
-		_me = transform;
+		Transform _me = transform;
 		// Walks up the parent chain to the nearest SimShipController.
 		while(_me != null && m_Ship == null) {
 			m_Ship = _me.GetComponent(typeof(SimShipController)) as SimShipController;

@@ -109,13 +109,12 @@ public class TitleScreen : MonoBehaviour {
 	// sets the camera rig, adjusting it to be at the specified angle
 	void set_camera(float rotation, float elevation)
 	{
-		var elev = elevation;
 		var rot = normalize_angle(rotation);
 		
 		//The order of these operations is very important
 		camera_rig.transform.localRotation = Quaternion.identity;
 		// Tilt goes first, then the spin about world Z, so the orbit stays level around the ship.
-		camera_rig.transform.Rotate(new Vector3(-elev,0,0),Space.World);
+		camera_rig.transform.Rotate(new Vector3(-elevation,0,0),Space.World);
 		camera_rig.transform.Rotate(new Vector3(0,0,-rot),Space.World);
 		
 		child_camera.localPosition = new Vector3(0,0,zoom);

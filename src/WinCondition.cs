@@ -73,7 +73,6 @@ public class WinCondition : MonoBehaviour {
 	}
 	
 	public virtual void Start () {
-		WinCondition me = gameObject.GetComponent(typeof(WinCondition)) as WinCondition;
 		enable_ambient_sound(true);
 		fade_in();
 	}

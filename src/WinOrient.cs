@@ -68,7 +68,6 @@ public class WinOrient : WinCondition {
 	
 	public override void FixedUpdate () {
 		var info = player.get_simstate();
-		var ship = info.ship;
 		
 		target_info = base.locate_target(this.target, info);
 		

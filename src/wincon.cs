@@ -46,14 +46,14 @@ public class WinSensor : WinCondition
                 draw_standard_bar(deg_error / 180.0F, (!is_winner) ? enemy_color : enemy_color_dim);
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal();
-                info_label(string.Format("Time on Target (seconds)"), time_on_target, !is_winner);
+                info_label("Time on Target (seconds)", time_on_target, !is_winner);
                 draw_standard_bar(time_on_target / holdTime, (!is_winner) ? primary_color : primary_color_dim);
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal();
                 // Zero means not yet acquired, so the bar keeps following the elapsed time until
                 // the first lock.
                 float time_to_acquire_label = (time_to_acquire != 0) ? time_to_acquire: time_elapsed;
-                info_label(string.Format("Time to Acquire (seconds)"), time_to_acquire_label, true);
+                info_label("Time to Acquire (seconds)", time_to_acquire_label, true);
                 draw_standard_bar(time_to_acquire_label / timeAllowed, primary_color);
             GUILayout.EndHorizontal();
         GUILayout.EndVertical();
@@ -206,7 +206,7 @@ public class WinVelocity : WinCondition
                 draw_standard_bar(0.5F, (!moving) ? primary_color : primary_color_dim);
             GUILayout.EndHorizontal();
             GUILayout.BeginHorizontal();
-                info_label(string.Format("Time on Target (seconds)"), time_on_target, !is_winner);
+                info_label("Time on Target (seconds)", time_on_target, !is_winner);
                 draw_standard_bar(time_on_target / holdTime, !is_winner ? primary_color : primary_color_dim);
             GUILayout.EndHorizontal();
         GUILayout.EndVertical();

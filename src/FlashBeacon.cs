@@ -100,8 +100,8 @@ public class FlashBeacon : MonoBehaviour {
 					// The cycle is split into 24 slots, lit in slots 0 and 2, giving two short
 					// flashes. With cycleTime 1, the light is on from 0 to 0.042 s and from 0.083
 					// to 0.125 s. cycleOffset shifts the pattern.
-					int sixs = Mathf.FloorToInt((Time.time + cycleOffset)*24.0f/cycleTime) % 24;
-					if(sixs == 0 || sixs == 2)
+					int slot = Mathf.FloorToInt((Time.time + cycleOffset)*24.0f/cycleTime) % 24;
+					if(slot == 0 || slot == 2)
 						light_percent = 1.0f;
 					else
 						light_percent = 0.0f;

@@ -72,12 +72,12 @@ public class ShipSweepAndAim : MonoBehaviour {
                 scan_queue.Add(new Vector2(0, 2 * Mathf.PI));
             }
             else {
-                Vector2 new_angle = scan_queue[0];
+                Vector2 interval = scan_queue[0];
                 scan_queue.RemoveAt(0);
-                if(new_angle.y - new_angle.x >= scan_interval) {
-                    bearing = (new_angle.x + new_angle.y) / 2;
-                    scan_queue.Add(new Vector2(new_angle.x, bearing));
-                    scan_queue.Add(new Vector2(bearing, new_angle.y));
+                if(interval.y - interval.x >= scan_interval) {
+                    bearing = (interval.x + interval.y) / 2;
+                    scan_queue.Add(new Vector2(interval.x, bearing));
+                    scan_queue.Add(new Vector2(bearing, interval.y));
                 }
             }
         }

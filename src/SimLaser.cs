@@ -94,10 +94,10 @@ public class SimLaser : MonoBehaviour {
 	{
 		float sin_angle = Mathf.Sin (angle);
 		float cos_angle = Mathf.Cos (angle);
-		Vector2 normalized_vector;
+		Vector2 rotated_vector;
 		
-		normalized_vector.x = (cos_angle*vector.x) - (sin_angle*vector.y);
-		normalized_vector.y = (cos_angle*vector.y) + (sin_angle*vector.x);
-		return normalized_vector;
+		rotated_vector.x = (cos_angle*vector.x) - (sin_angle*vector.y);
+		rotated_vector.y = (cos_angle*vector.y) + (sin_angle*vector.x);
+		return rotated_vector;
 	}
 }

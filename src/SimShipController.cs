@@ -168,17 +168,17 @@ public class SimShipController : MonoBehaviour {
 	public virtual Vector2 rotate_vector (Vector2 vector, float angle)
 	{
 		var cost_to_obtain_vector_rotation = 1;
-		Vector2 normalized_vector = Vector2.zero;
+		Vector2 rotated_vector = Vector2.zero;
 		if(compute > cost_to_obtain_vector_rotation)
 		{
 			float sin_angle = Mathf.Sin (angle);
 			float cos_angle = Mathf.Cos (angle);
 			
-			normalized_vector.x = (cos_angle*vector.x) - (sin_angle*vector.y);
-			normalized_vector.y = (cos_angle*vector.y) + (sin_angle*vector.x);
+			rotated_vector.x = (cos_angle*vector.x) - (sin_angle*vector.y);
+			rotated_vector.y = (cos_angle*vector.y) + (sin_angle*vector.x);
 			compute -= cost_to_obtain_vector_rotation;
 		}
-		return normalized_vector;
+		return rotated_vector;
 	}
 	
 	public virtual Vector2 rotate_vector_deg (Vector2 vector, float angle)

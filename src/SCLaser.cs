@@ -2,8 +2,4 @@ using UnityEngine;
 
 [System.Serializable]
 public class SCLaser : MonoBehaviour {
-
-    public SCLaser() {}
-
-    public virtual void Main() { }
 }

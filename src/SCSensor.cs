@@ -64,6 +64,4 @@ public class SCSensor : ShipComponent {
                 sound.volume = 0;
         }
     }
-
-    public virtual void Main() { }
 }

@@ -41,6 +41,4 @@ public class ShipFindTarget : MonoBehaviour {
 
         ship.sensor.pulse(ship.sensor.bearing + direction);
     }
-
-    public virtual void Main() { }
 }

@@ -32,6 +32,4 @@ public class ShipFireLaser : MonoBehaviour {
             laser.fire(0);
         }
     }
-
-    public virtual void Main() { }
 }

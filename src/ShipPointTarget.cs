@@ -71,6 +71,4 @@ public class ShipPointTarget : MonoBehaviour {
         }
         ship.sensor.pulse(bearing);
     }
-
-    public virtual void Main() { }
 }

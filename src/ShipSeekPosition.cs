@@ -21,6 +21,4 @@ public class ShipSeekPosition : MonoBehaviour {
 
     public virtual void FixedUpdate() {
     }
-
-    public virtual void Main() { }
 }

@@ -28,6 +28,4 @@ public class ShipSeekVelocity : MonoBehaviour {
             ship.engine.thrust(force);
         }
     }
-
-    public virtual void Main() { }
 }

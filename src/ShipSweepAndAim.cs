@@ -83,6 +83,4 @@ public class ShipSweepAndAim : MonoBehaviour {
         }
         ship.sensor.pulse(bearing);
     }
-
-    public virtual void Main() { }
 }

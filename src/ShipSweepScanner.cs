@@ -58,6 +58,4 @@ public class ShipSweepScanner : MonoBehaviour {
         }
         ship.sensor.pulse(bearing);
     }
-
-    public virtual void Main() { }
 }

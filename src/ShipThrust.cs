@@ -26,6 +26,4 @@ public class ShipThrust : MonoBehaviour {
             ship.engine.thrust(thrust);
         }
     }
-
-    public virtual void Main() { }
 }

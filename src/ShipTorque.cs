@@ -27,6 +27,4 @@ public class ShipTorque : MonoBehaviour {
             ship.thruster.torque(force);
         }
     }
-
-    public virtual void Main() { }
 }

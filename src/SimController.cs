@@ -197,6 +197,4 @@ public class SimController : MonoBehaviour {
         GM.gui_helper.draw_progress_bar (width, height, complete, color, 9);    
         GUILayout.EndHorizontal ();
     }
-
-    public virtual void Main() { }
 }
